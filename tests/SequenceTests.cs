@@ -24,7 +24,7 @@ public class SequenceTests
         return seq;
     }
 
-    static int[] Shown(ObjectSequencePlayer seq)
+    internal static int[] Shown(ObjectSequencePlayer seq)
     {
         return Enumerable.Range(0, seq.transform.childCount).Where(i => seq.transform.GetChild(i).gameObject.activeSelf).ToArray();
     }

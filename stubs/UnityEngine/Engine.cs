@@ -70,14 +70,19 @@ namespace UnityEngine
         /// <summary>Empties the scene and rewinds time, for a new scene in the same process.</summary>
         public static void Clear()
         {
-            foreach (GameObject go in GameObject.all.ToArray())
+            foreach (GameObject go in GameObject.all)
+            {
                 go.destroyed = true;
+                go.components.ForEach(c => c.destroyed = true);
+            }
             GameObject.all.Clear();
             s_coroutines.Clear();
             destroyQueue.Clear();
             Input.held.Clear();
+            Input.previous.Clear();
             loaded = Application.quitRequested = false;
             frameCount = s_fixedSteps = 0;
+            Time.time = 0f;
             underPointer = s_hovered = null;
         }
 
