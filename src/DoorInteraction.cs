@@ -55,10 +55,14 @@ public class DoorInteraction : InteractionBase
         gameObject.layer = LayerMask.NameToLayer("IgnorePlayerCollision");
 
         float dist = Vector3.Distance(posTargetObject.position, Singleton<DonePlayerMovement>.Instance.transform.position);
+        Singleton<DonePlayerMovement>.Instance.SetDestinationPos(posTargetObject.position);
 
-        // Waits until movement code elsewhere brings the player to within 0.05 of the target.
+        // Walks the player to the target; once he has stopped inside DonePlayerMovement's 0.25
+        // radius, moves him the rest of the way until he is within 0.05 of it.
         while (Mathf.Abs(dist) > 0.05f)
         {
+            if (Singleton<DonePlayerMovement>.Instance.reachedDestination)
+                Singleton<DonePlayerMovement>.Instance.transform.position = Vector3.MoveTowards(Singleton<DonePlayerMovement>.Instance.transform.position, posTargetObject.position, Time.deltaTime);
             dist = Vector3.Distance(posTargetObject.position, Singleton<DonePlayerMovement>.Instance.transform.position);
             yield return null;
         }
