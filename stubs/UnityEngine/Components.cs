@@ -83,7 +83,6 @@ namespace UnityEngine
     public class AnimationState
     {
         public string name;
-        public AnimationClip clip;
         public float time, weight;
         public float speed = 1f;
         public bool enabled;
@@ -101,7 +100,7 @@ namespace UnityEngine
         {
             if (clip == null)
                 clip = newClip;
-            m_states.Add(new AnimationState { name = newName, clip = newClip });
+            m_states.Add(new AnimationState { name = newName });
         }
 
         public void Sample() { }
