@@ -149,9 +149,11 @@ public class DonePlayerMovement : Singleton<DonePlayerMovement>
 				m_navAgent.SetDestination(ray.GetPoint(enter));
 				m_destinationPos = ray.GetPoint(enter);
 				
-				// Only a fresh press stops the old marker and spawns a new one.
+				// Only a fresh press stops the old marker, spawns a new one and starts the hold count
+				// again.
 				if(Input.GetMouseButtonDown(0))
 				{
+					m_isHoldingCounter = 0;
 					m_prevFlameObject = m_currentFlameObject;
 					if(m_prevFlameObject != null)
 					{

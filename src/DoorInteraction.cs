@@ -45,8 +45,10 @@ public class DoorInteraction : InteractionBase
     public override IEnumerator PlayInteraction()
     {
         // The base call records the start time and claims the engagement; it exits early if
-        // another interaction is already engaged, but this sequence continues regardless.
+        // another interaction is already engaged, and then this sequence ends too.
         yield return StartCoroutine(base.PlayInteraction());
+        if (!playingInteraction)
+            yield break;
 
         Debug.Log("DoorInteraction - Moving player");
         alleyColliderObj.SetActive(false);
@@ -57,9 +59,10 @@ public class DoorInteraction : InteractionBase
         float dist = Vector3.Distance(posTargetObject.position, Singleton<DonePlayerMovement>.Instance.transform.position);
         Singleton<DonePlayerMovement>.Instance.SetDestinationPos(posTargetObject.position);
 
-        // Walks the player to the target; once he has stopped inside DonePlayerMovement's 0.25
-        // radius, moves him the rest of the way until he is within 0.05 of it.
-        while (Mathf.Abs(dist) > 0.05f)
+        // With waitForTriggerDistance set, walks the player to the target; once he has stopped
+        // inside DonePlayerMovement's 0.25 radius, moves him the rest of the way until he is
+        // within 0.05 of it.
+        while (waitForTriggerDistance && Mathf.Abs(dist) > 0.05f)
         {
             if (Singleton<DonePlayerMovement>.Instance.reachedDestination)
                 Singleton<DonePlayerMovement>.Instance.transform.position = Vector3.MoveTowards(Singleton<DonePlayerMovement>.Instance.transform.position, posTargetObject.position, Time.deltaTime);

@@ -27,7 +27,7 @@ public class InteractionBase : MonoBehaviour
         m_timeAtStart = Time.time;
 
         // Returns without claiming when another interaction is already engaged; the subclass
-        // sequence still runs.
+        // sequence then ends too.
         if (Singleton<DonePlayerMovement>.Instance.currentEngagement != null)
             yield break;
 

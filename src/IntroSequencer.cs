@@ -100,6 +100,8 @@ public class IntroSequencer : MonoBehaviour {
 			}
 			
 			StartCoroutine(Play(pStartingFrame, pEndingFrame));
+			// The new pass has set isPlaying, so this one ends without clearing it.
+			yield break;
 		}
 		
 		isPlaying = false;

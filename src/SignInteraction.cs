@@ -24,8 +24,11 @@ public class SignInteraction : InteractionBase
 
     public override IEnumerator PlayInteraction()
     {
-        // Not awaited, so the sequence below runs even if the base refused the engagement.
+        // Not awaited; the base runs to its end at once, and the sequence below ends if it refused
+        // the engagement.
         StartCoroutine(base.PlayInteraction());
+        if (!playingInteraction)
+            yield break;
 
         Debug.Log("SignInteraction - Moving camera");
         float dist = Vector3.Distance(transform.position, Singleton<DonePlayerMovement>.Instance.transform.position);
@@ -34,7 +37,7 @@ public class SignInteraction : InteractionBase
         // player does.
         Singleton<CameraController>.Instance.MoveToFrame(232, 0.5f * Mathf.Abs(dist) / Singleton<DonePlayerMovement>.Instance.avgVelocity);
 
-        while (dist > triggerDistance)
+        while (waitForTriggerDistance && dist > triggerDistance)
         {
             dist = Mathf.Abs(Vector3.Distance(transform.position, Singleton<DonePlayerMovement>.Instance.transform.position));
             yield return null;

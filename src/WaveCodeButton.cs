@@ -139,7 +139,9 @@ public class WaveCodeButton : MonoBehaviour
     public void Reset()
     {
         parentInteraction.currentButton = null;
+        m_isPlayingLoop = false;
         seqPlayer.Reset();
+        seqPlayer.loop = false;
         seqPlayer.startingFrame = 0;
         seqPlayer.endingFrame = 1;
         m_destroyOnComplete = false;

@@ -69,8 +69,15 @@ public class DoorTests
     public void PuzzleTakesOnlyInWindowClicksOneButtonAtATimeAndTheClickThatOpensItCannotLeaveIt()
     {
         JobTests.Start();
-        string log = JobTests.Run("click Door", "click -12 0");
+        // Neither the door nor the sign starts while the other holds the player.
+        string log = JobTests.Run("click Sign", "click Door", "click Door", "wait 1");
+        Assert.DoesNotContain("DoorInteraction", log);
+        Assert.Equal("Sign", JobTests.Player.currentEngagement.name);
+
+        JobTests.Run("click -12 0");
+        log = JobTests.Run("click Door", "click -12 0", "click Sign");
         Assert.Contains("Cannot disengage", log);
+        Assert.DoesNotContain("SignInteraction", log);
         Assert.Equal("Door", JobTests.Player.currentEngagement.name);
 
         JobTests.Run("wait 111");
@@ -85,5 +92,11 @@ public class DoorTests
         Assert.Contains("plays Whisper1", log);
         Assert.True(Button(1).passwordComplete);
         Assert.Null(Button(1).parentInteraction.currentButton);
+
+        // A reset in the middle of a wave lets the next click start a fresh one.
+        JobTests.Run("click WhisperButton(Clone)#2", "wait 1");
+        Button(2).Reset();
+        log = JobTests.Run("wait 0.5", "click WhisperButton(Clone)#2") + ClickAtFrame(2, 32);
+        Assert.Contains("plays Whisper2", log);
     }
 }

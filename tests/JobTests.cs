@@ -67,6 +67,12 @@ public class JobTests
         Vector3 released = Player.transform.position;
         Run("up", "wait 3");
         Assert.InRange(Vector3.Distance(Player.transform.position, released), 0.5f, 1.25f);
+
+        // Short clicks held a few frames each never add up to a hold.
+        for (int i = 0; i < 5; i++)
+            Run("point -180 -4", "down", "wait 0.1", "up");
+        Run("wait 8");
+        Assert.InRange(DistanceTo(-180f, -4f), 0f, 0.25f);
     }
 
     [Fact]
