@@ -4,8 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The game's jobs, played in the start's scene through its typed commands.</summary>
-public class JobTests
+/// <summary>The game played in the start's scene through its typed commands.</summary>
+public class GameTests
 {
     internal static DonePlayerMovement Player { get { return Singleton<DonePlayerMovement>.Instance; } }
 
